@@ -295,6 +295,7 @@ namespace TalvaVel
 
 		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
 		{
+			base.OnMouseDown(e);
 			if (e.Button != System.Windows.Forms.MouseButtons.Left) {
 				return;
 			}

@@ -586,6 +586,8 @@ namespace TalvaVel
                 {
                     p2 = new Pen(cs.Sep);
                     g.DrawLine(p2, e.Bounds.X + 32, e.Bounds.Y + 1, e.Bounds.Width, e.Bounds.Y + 1);
+                    p2.Dispose();
+                    return;
                 }
                 else if ((e.State & DrawItemState.Selected) != 0 & !((e.State & DrawItemState.Disabled) != 0))
                 {
