@@ -68,6 +68,18 @@ namespace TalvaVel
 				}
 			}
 		}
+
+		//Component overrides dispose to clean up the component list.
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing) {
+				if (components != null) {
+					components.Dispose();
+				}
+			}
+			base.Dispose(disposing);
+		}
+
 		[System.Diagnostics.DebuggerStepThrough()]
 		private void InitializeComponent()
 		{
@@ -111,7 +123,7 @@ namespace TalvaVel
 		[System.ComponentModel.Browsable(false)]
 		public TalvaVel.IColorScheme ColorScheme {
 			get {
-				// Falls back to null for a style not covered below, and Custom also returns null
+				// Falls back to null for a style not covered below; Custom uses the default scheme
 				// until CustomColorScheme is set.
 				TalvaVel.IColorScheme retVal = default(TalvaVel.IColorScheme);
 				switch (Style) {
@@ -124,7 +136,7 @@ namespace TalvaVel
 					case TalvaVel.MenuStyles.System:
 						return TalvaVel.SystemColorScheme.getInstance();
 					case TalvaVel.MenuStyles.Custom:
-						return CustomColorScheme;
+						return CustomColorScheme ?? TalvaVel.DefaultColorScheme.getInstance();
 				}
 				return retVal;
 			}
@@ -146,6 +158,7 @@ namespace TalvaVel
 			get { return _border; }
 			set {
 				_border = value;
+				this.Invalidate();
 			}
 		}
 		#endregion
@@ -250,6 +263,7 @@ namespace TalvaVel
 			}
 			//draw the bitmap (the little triangle)
 			gfx.DrawImage(this.iml.Images[0], new Rectangle(r.Width - 12, r.Top + 9, 5, 3), 0, 0, 5, 3, GraphicsUnit.Pixel, ia);
+			ia.Dispose();
 
 			// Only DropDownList gets custom text; editable styles keep the text drawn by the base
 			// edit box.
@@ -277,6 +291,7 @@ namespace TalvaVel
 
 		protected override void OnMouseEnter(System.EventArgs e)
 		{
+			base.OnMouseEnter(e);
 			Hover = true;
 			this.Invalidate();
 		}
@@ -287,6 +302,7 @@ namespace TalvaVel
 		/// </summary>
 		protected override void OnMouseLeave(System.EventArgs e)
 		{
+			base.OnMouseLeave(e);
 			if (!Focused) {
 				Hover = false;
 				this.Invalidate();
@@ -309,18 +325,21 @@ namespace TalvaVel
 
 		protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
 		{
+			base.OnMouseUp(e);
 			Pushed = false;
 			this.Invalidate();
 		}
 
 		protected override void OnGotFocus(System.EventArgs e)
 		{
+			base.OnGotFocus(e);
 			Hover = true;
 			this.Invalidate();
 		}
 
 		protected override void OnLostFocus(System.EventArgs e)
 		{
+			base.OnLostFocus(e);
 			Point p = new Point();
 			p = this.PointToClient(System.Windows.Forms.Control.MousePosition);
 			// The hover look is dropped on focus loss only when the pointer is outside the client
@@ -333,6 +352,7 @@ namespace TalvaVel
 
 		protected override void OnDropDown(System.EventArgs e)
 		{
+			base.OnDropDown(e);
 			Pushed = true;
 			this.Invalidate();
 		}

@@ -61,6 +61,7 @@ namespace TalvaVel
 				{
 					components.Dispose();
 				}
+				Unhook();
 			}
 			base.Dispose(disposing);
 		}
@@ -182,15 +183,17 @@ namespace TalvaVel
 		{
 			MenuStyle info = GetMenuStyle(m);
 			
-			if (info == null)
+			if (value == null)
 			{
 				info.Image = value;
+				info.DisabledImage = null;
 			}
 			else
 			{
 				Bitmap image = new Bitmap(value.Width, value.Height);
 				Graphics newGfx = Graphics.FromImage(image);
 				newGfx.DrawImage(value, 0, 0);
+				newGfx.Dispose();
 				if (image.GetPixel(0, 0).A > 0)
 					image.MakeTransparent(image.GetPixel(0, 0));
 				info.Image = image;
@@ -209,6 +212,7 @@ namespace TalvaVel
 			imgattr.SetColorMatrix(Constants.DisabledColorMatrix);
 			Graphics newGfx2 = Graphics.FromImage(bmp);
 			newGfx2.DrawImage(basedOn, new Rectangle(0, 0, bmp.Width, bmp.Height), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, imgattr);
+			imgattr.Dispose();
 
             newGfx2.Dispose();
 		}
@@ -269,7 +273,7 @@ namespace TalvaVel
 				} else if (loopExpr1 == MenuStyles.System) {
 					return SystemColorScheme.getInstance();
 				} else if (loopExpr1 == MenuStyles.Custom) {
-					return this.CustomColorScheme;
+					return this.CustomColorScheme ?? DefaultColorScheme.getInstance();
 				}
 				return cs;
 			} 
@@ -562,6 +566,8 @@ namespace TalvaVel
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;
 				g.DrawString(m.Text, font, textBrush, new RectangleF(rc.X, rc.Y, rc.Width, rc.Height), sf);
+				textBrush.Dispose();
+				sf.Dispose();
 			}
 			else
 			{
@@ -649,6 +655,7 @@ namespace TalvaVel
 					g.DrawString(Shortcut, font, textBrush, new RectangleF(e.Bounds.X, e.Bounds.Y + (e.Bounds.Height - e.Graphics.MeasureString(m.Text, font).Height) / 2, e.Bounds.Width - 20, e.Bounds.Height), sf);
 				}
 				textBrush.Dispose();
+				sf.Dispose();
 				
 				if ((e.State & DrawItemState.Checked) != 0)
 				{

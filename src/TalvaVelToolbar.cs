@@ -107,7 +107,7 @@ public IColorScheme ColorScheme
 
         if (scmStyle == MenuStyles.Custom)
         {
-            return CustomColorScheme;
+            return CustomColorScheme ?? DefaultColorScheme.getInstance();
         }
         return ColorScheme;
     }
@@ -288,6 +288,7 @@ public IColorScheme ColorScheme
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			base.OnMouseDown(e);
 			this.mdownPos = new Point(e.X, e.Y);
 			this.isMouseDown = true;
 			this.Invalidate();
@@ -295,6 +296,7 @@ public IColorScheme ColorScheme
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
+			base.OnMouseUp(e);
 			this.isMouseDown = false;
 			this.Invalidate();
 		}

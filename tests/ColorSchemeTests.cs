@@ -39,6 +39,12 @@ namespace TalvaVel.Tests
 			}
 			// Each built-in style has its own palette; the custom one here copies the default.
 			Assert.Equal(4, palettes.Count);
+
+			// Custom with no scheme set paints with the default one.
+			menu.CustomColorScheme = toolbar.CustomColorScheme = combo.CustomColorScheme = null;
+			Assert.Same(DefaultColorScheme.getInstance(), menu.ColorScheme);
+			Assert.Same(DefaultColorScheme.getInstance(), toolbar.ColorScheme);
+			Assert.Same(DefaultColorScheme.getInstance(), combo.ColorScheme);
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,6 +18,13 @@ namespace TalvaVel.Tests
 			IColorScheme cs = combo.ColorScheme;
 			int arrowX = combo.Width - SystemInformation.VerticalScrollBarWidth - 2;
 			Button other = new Button { Location = new Point(10, 60) };
+			List<string> raised = new List<string>();
+			combo.MouseEnter += delegate { raised.Add("MouseEnter"); };
+			combo.MouseLeave += delegate { raised.Add("MouseLeave"); };
+			combo.MouseUp += delegate { raised.Add("MouseUp"); };
+			combo.GotFocus += delegate { raised.Add("GotFocus"); };
+			combo.LostFocus += delegate { raised.Add("LostFocus"); };
+			combo.DropDown += delegate { raised.Add("DropDown"); };
 			using (Form form = Ui.Show(combo, other))
 			{
 				// Focused, it shows the hover frame and arrow area and the highlighted text.
@@ -60,7 +68,15 @@ namespace TalvaVel.Tests
 				combo.Style = MenuStyles.System;
 				bmp = Ui.FromScreen(combo);
 				Assert.NotEqual(ColorOp.Blend(cs.Toolbar1, cs.Toolbar2, 0.5f).ToArgb(), bmp.GetPixel(arrowX + 4, middle).ToArgb());
+
+				// The flat look's handlers still raise the control's events.
+				Ui.Call(combo, "OnMouseEnter", System.EventArgs.Empty);
+				Ui.Call(combo, "OnMouseLeave", System.EventArgs.Empty);
+				Ui.Call(combo, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+				Assert.Equal(new[] { "DropDown", "GotFocus", "LostFocus", "MouseEnter", "MouseLeave", "MouseUp" }, new SortedSet<string>(raised));
 			}
+			// Disposed with its form, it stops its timer.
+			Assert.False(combo.Timer1.Enabled);
 		}
 	}
 }

@@ -132,6 +132,11 @@ namespace TalvaVel.Tests
 				Color grey = Draw(iconic, 150, 22, DrawItemState.Disabled).GetPixel(12, 11);
 				Assert.True(grey.R == grey.G && grey.G == grey.B, "disabled icon not grey: " + grey);
 
+				// Setting the icon to null clears it, the disabled one too.
+				menu.SetIcon(iconic, null);
+				Assert.Null(menu.GetIcon(iconic));
+				Ui.Near(ColorOp.Blend(cs.SideBar1, cs.SideBar2, 0.5f), Draw(iconic, 150, 22, DrawItemState.Disabled).GetPixel(12, 11));
+
 				Assert.True(Measure(custom).ItemWidth > Measure(plain).ItemWidth + 20);
 				Assert.True(Measure(large).ItemHeight > Constants.MIN_MENU_HEIGHT);
 			}

@@ -23,6 +23,9 @@ namespace TalvaVel.Tests
 			ToolBarButton disabled = new ToolBarButton("Off") { ImageIndex = 0, Enabled = false };
 			toolbar.Buttons.AddRange(new[] { normal, pushed, separator, dropDown, disabled });
 			IColorScheme cs = toolbar.ColorScheme;
+			int mouseEvents = 0;
+			toolbar.MouseDown += delegate { mouseEvents++; };
+			toolbar.MouseUp += delegate { mouseEvents++; };
 			using (Form form = Ui.Show(toolbar))
 			{
 				Bitmap bmp = Ui.Snapshot(toolbar);
@@ -44,6 +47,7 @@ namespace TalvaVel.Tests
 				Ui.Near(cs.ToolbarPressed1, bmp.GetPixel(r.X + 2, r.Y + 2));
 				Ui.Near(cs.ToolbarPressedBorder, bmp.GetPixel(r.X, r.Y + r.Height / 2));
 				Ui.Call(toolbar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, r.X + 2, r.Y + 2, 0));
+				Assert.Equal(2, mouseEvents);
 
 				// The System style leaves the native look: no gradient.
 				toolbar.Style = MenuStyles.System;
