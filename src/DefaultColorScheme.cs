@@ -4,7 +4,7 @@ namespace TalvaVel
 {
 	public class DefaultColorScheme : IColorScheme
 	{
-		#region ¨p Declarations ¨p
+		#region Declarations
 
 		private static readonly object _SideBar1 = ColorOp.Blend(SystemColors.Control, SystemColors.ControlLightLight, 0.85f);
 		private static readonly object _SideBar2 = ColorOp.Blend(SystemColors.Control, SystemColors.ControlDark, 0.63f);
@@ -38,10 +38,10 @@ namespace TalvaVel
 		private static readonly object _MenuItemCheckBack = _ToolbarCheck1;
 		private static DefaultColorScheme instance = new DefaultColorScheme();
 
-		#endregion ¨p Declarations ¨p
+		#endregion Declarations
 
 
-		#region ¨p Constructors & Destructors ¨p
+		#region Constructors & Destructors
 
 		protected DefaultColorScheme()
 		{
@@ -52,10 +52,10 @@ namespace TalvaVel
 			return instance;
 		}
 
-		#endregion ¨p Constructors & Destructors ¨p
+		#endregion Constructors & Destructors
 
 
-		#region ¨p Properties ¨p
+		#region Properties
 
 		public virtual Color DisabledText
 		{
@@ -297,7 +297,7 @@ namespace TalvaVel
 			}
 		}
 
-		#endregion ¨p Properties ¨p
+		#endregion Properties
 
 	}
 }

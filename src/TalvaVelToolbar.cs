@@ -10,7 +10,7 @@ namespace TalvaVel
 {
 	public class TalvaVelToolbar : ToolBar
 	{
-		#region ¨p Declarations ¨p
+		#region Declarations
 
 		private IColorScheme _customColorScheme;
 		private Point mdownPos;
@@ -34,10 +34,10 @@ namespace TalvaVel
 		private ImageList _iml;
 		private MenuStyles _style;
 
-		#endregion ¨p Declarations ¨p
+		#endregion Declarations
 
 
-		#region ¨p Constructors & Destructors ¨p
+		#region Constructors & Destructors
 
 		public TalvaVelToolbar()
 		{
@@ -52,10 +52,10 @@ namespace TalvaVel
 			}
 		}
 
-		#endregion ¨p Constructors & Destructors ¨p
+		#endregion Constructors & Destructors
 
 
-		#region ¨p Properties ¨p
+		#region Properties
 
 		[Category("Appearance")]
 		[DefaultValue(MenuStyles.Default)]
@@ -127,10 +127,10 @@ public IColorScheme ColorScheme
 			}
 		}
 
-		#endregion ¨p Properties ¨p
+		#endregion Properties
 
 
-		#region ¨p Methods ¨p
+		#region Methods
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
@@ -301,7 +301,7 @@ public IColorScheme ColorScheme
 			this.Invalidate();
 		}
 
-		#endregion ¨p Methods ¨p
+		#endregion Methods
 
 	}
 }
