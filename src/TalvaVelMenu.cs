@@ -466,7 +466,7 @@ namespace TalvaVel
 				rc.Width -= 6;
 				if (sarrSubClass != null)
 				{
-					sarrSubClass[1][sender] = rc;
+					sarrSubClass[cintMnuRec][sender] = rc;
 				}
 				
 				SolidBrush backb;
@@ -533,9 +533,9 @@ namespace TalvaVel
 				
 				if ((e.State & DrawItemState.Disabled) == 0 && (e.State & DrawItemState.Selected) != 0)
 				{
-					if (sarrSubClass == null || sarrSubClass[3][sender] != null)
+					if (sarrSubClass == null || sarrSubClass[cintMnuHwnd][sender] != null)
 					{
-						Rectangle shadowBounds = new Rectangle(rc.Right, rc.Y + 6, 3, rc.Height - 6);
+						Rectangle shadowBounds = new Rectangle(rc.Right, rc.Y + 6, cintShadow, rc.Height - 6);
 						Pen[] shadowPens = GetShadowPens();
 						int leftEdge = shadowBounds.X;
 						int loopTo1 = ((Array) shadowPens).GetUpperBound(0);
@@ -573,7 +573,7 @@ namespace TalvaVel
 			{
 				if (get_isInContextMenu(m) && sarrSubClass != null)
 				{
-					sarrSubClass[1].Clear();
+					sarrSubClass[cintMnuRec].Clear();
 				}
 				
 				LinearGradientBrush sideBack;
@@ -723,12 +723,12 @@ namespace TalvaVel
 		{
 			if (sarrSubClass != null)
 			{
-				sarrSubClass[1].Clear();
+				sarrSubClass[cintMnuRec].Clear();
 			}
 		}
 		private static Pen[] GetShadowPens()
 		{
-			Pen[] p = new Pen[3];
+			Pen[] p = new Pen[cintShadow];
 			int grad = 35;
 			int start = 3 * grad;
 			int loopTo = p.GetUpperBound(0);
@@ -741,19 +741,19 @@ namespace TalvaVel
 		
 		private static void Unsubclass(IntPtr hwnd, IntPtr wndproc)
 		{
-			sarrSubClass[0].Remove(hwnd);
-			sarrSubClass[2].Remove(hwnd);
-			if (sarrSubClass[4][(object) hwnd] != null)
+			sarrSubClass[cintWndProc].Remove(hwnd);
+			sarrSubClass[cintHwndRec].Remove(hwnd);
+			if (sarrSubClass[cintHwndMnu][hwnd] != null)
 			{
-				MenuItem m = (MenuItem) sarrSubClass[4][(object) hwnd];
-				sarrSubClass[3].Remove(m);
-				sarrSubClass[4].Remove(hwnd);
+				MenuItem m = (MenuItem) sarrSubClass[cintHwndMnu][hwnd];
+				sarrSubClass[cintMnuHwnd].Remove(m);
+				sarrSubClass[cintHwndMnu].Remove(hwnd);
 			}
 			Win32API.SetWindowLong(hwnd, -4, wndproc);
 		}
 		private int WndProc(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam)
 		{
-			IntPtr prevwndproc = (IntPtr) sarrSubClass[0][(object) hwnd];
+			IntPtr prevwndproc = (IntPtr) sarrSubClass[cintWndProc][hwnd];
 			int rc;
 			switch (msg)
 			{
@@ -762,21 +762,21 @@ namespace TalvaVel
 					{
 						rc = Win32API.CallWindowProc(prevwndproc, hwnd, msg, wparam, lparam);
 						Win32API.NCCALCSIZE_PARAMS m = (Win32API.NCCALCSIZE_PARAMS) Marshal.PtrToStructure(lparam, typeof(Win32API.NCCALCSIZE_PARAMS));
-						m.rgrc0.Right -= 3;
-						m.rgrc0.Bottom -= 3;
+						m.rgrc0.Right -= cintShadow;
+						m.rgrc0.Bottom -= cintShadow;
 						Marshal.StructureToPtr(m, lparam, true);
 						return rc;
 					}
 					
 					break;
 				case 0x46:
-					if (sblnDrawShadow || sarrSubClass[2][(object) hwnd] == null)
+					if (sblnDrawShadow || sarrSubClass[cintHwndRec][hwnd] == null)
 					{
 						Win32API.WINDOWPOS m = (Win32API.WINDOWPOS) Marshal.PtrToStructure(lparam, typeof(Win32API.WINDOWPOS));
 						if (sblnDrawShadow)
 						{
-							m.cx += 3;
-							m.cy += 3;
+							m.cx += cintShadow;
+							m.cy += cintShadow;
 						}
 						Marshal.StructureToPtr(m, lparam, true);
 					}
@@ -804,18 +804,18 @@ namespace TalvaVel
 		{
 			if (code == 0)
 			{
-				if (cwp.message == 0x1 || (cwp.message == 0x1E2 && sarrSubClass[0][(object) cwp.hwnd] == null))
+				if (cwp.message == 0x1 || (cwp.message == 0x1E2 && sarrSubClass[cintWndProc][cwp.hwnd] == null))
 				{
 					System.Text.StringBuilder sb = new System.Text.StringBuilder(10);
 					Win32API.GetClassName(cwp.hwnd, sb, sb.Capacity);
 					if (Operators.CompareString(sb.ToString(), "#32768", false) == 0)
 					{
-						sarrSubClass[0][(object) cwp.hwnd] = Win32API.SetWindowLong(cwp.hwnd, -4, sdelWndProc);
-						if (smnuLastSelected != null && sarrSubClass[1][(object) smnuLastSelected] != null)
+						sarrSubClass[cintWndProc][cwp.hwnd] = Win32API.SetWindowLong(cwp.hwnd, -4, sdelWndProc);
+						if (smnuLastSelected != null && sarrSubClass[cintMnuRec][smnuLastSelected] != null)
 						{
-							sarrSubClass[2][(object) cwp.hwnd] = sarrSubClass[1][(object) smnuLastSelected];
-							sarrSubClass[3][(object) smnuLastSelected] = cwp.hwnd;
-							sarrSubClass[4][(object) cwp.hwnd] = smnuLastSelected;
+							sarrSubClass[cintHwndRec][cwp.hwnd] = sarrSubClass[cintMnuRec][smnuLastSelected];
+							sarrSubClass[cintMnuHwnd][smnuLastSelected] = cwp.hwnd;
+							sarrSubClass[cintHwndMnu][cwp.hwnd] = smnuLastSelected;
 						}
 					}
 				}
@@ -843,12 +843,12 @@ namespace TalvaVel
 			Pen p;
 			if (sblnDrawShadow)
 			{
-				r.Width -= 3;
-				r.Height -= 3;
+				r.Width -= cintShadow;
+				r.Height -= cintShadow;
 				int i;
-				Rectangle shadowBounds = new Rectangle(r.Right, r.Top + 6, 3, r.Height - 3);
+				Rectangle shadowBounds = new Rectangle(r.Right, r.Top + 6, cintShadow, r.Height - 3);
 				g.FillRectangle(SystemBrushes.Control, shadowBounds);
-				Rectangle shadowBoundsBottom = new Rectangle(r.X + 6, r.Bottom, r.Width - 3, 3);
+				Rectangle shadowBoundsBottom = new Rectangle(r.X + 6, r.Bottom, r.Width - 3, cintShadow);
 				g.FillRectangle(SystemBrushes.Control, shadowBoundsBottom);
 				Pen[] shadowPens = GetShadowPens();
 				int loopTo = shadowPens.GetUpperBound(0);
@@ -878,9 +878,9 @@ namespace TalvaVel
 			r.Height -= 2;
 			g.DrawRectangle(p, r);
 			p.Dispose();
-			if (sarrSubClass[2][(object) hwnd] != null)
+			if (sarrSubClass[cintHwndRec][hwnd] != null)
 			{
-				r = (Rectangle) sarrSubClass[2][(object) hwnd];
+				r = (Rectangle) sarrSubClass[cintHwndRec][hwnd];
 				int mpos = r.Width + r.X;
 				mpos += Form.ActiveForm.Location.X;
 				if (mpos > r.Width)
