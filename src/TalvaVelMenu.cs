@@ -437,7 +437,7 @@ namespace TalvaVel
 					
 					if (e.ItemHeight < Constants.MIN_MENU_HEIGHT)
 					{
-						e.ItemHeight = 22;
+						e.ItemHeight = Constants.MIN_MENU_HEIGHT;
 					}
 					
 					e.ItemWidth = Convert.ToInt32(fontsize.Width) + shortcutWidth + Constants.PIC_AREA_SIZE * 2;
@@ -578,7 +578,7 @@ namespace TalvaVel
 				
 				LinearGradientBrush sideBack;
 				SolidBrush br;
-				Rectangle sideBackRect = new Rectangle(e.Bounds.X, e.Bounds.Y, 24, e.Bounds.Height);
+				Rectangle sideBackRect = new Rectangle(e.Bounds.X, e.Bounds.Y, Constants.PIC_AREA_SIZE, e.Bounds.Height);
 
                 sideBack = new LinearGradientBrush(sideBackRect, cs.SideBar1, cs.SideBar2, LinearGradientMode.Horizontal);
                 g.FillRectangle(sideBack, new Rectangle(e.Bounds.X, e.Bounds.Y, 23, e.Bounds.Height));
@@ -635,19 +635,19 @@ namespace TalvaVel
 					else
 					{
 						int key = (int) m.Shortcut;
-						if ((key & 131072) != 0)
+						if ((key & (int) Keys.Control) != 0)
 						{
-							key -= 131072;
+							key -= (int) Keys.Control;
 							Shortcut += "Ctrl+";
 						}
-						if ((key & 262144) != 0)
+						if ((key & (int) Keys.Alt) != 0)
 						{
-							key -= 262144;
+							key -= (int) Keys.Alt;
 							Shortcut += "Alt+";
 						}
-						if ((key & 65536) != 0)
+						if ((key & (int) Keys.Shift) != 0)
 						{
-							key -= 65536;
+							key -= (int) Keys.Shift;
 							Shortcut += "Shift+";
 						}
 						Shortcut += System.ComponentModel.TypeDescriptor.GetConverter(typeof(Keys)).ConvertToString(key);
