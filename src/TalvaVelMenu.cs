@@ -351,18 +351,14 @@ namespace TalvaVel
 			}
 		}
 		
-		[System.Runtime.CompilerServices.IndexerName("isTopLevel")]
-		private bool this[MenuItem m]
+		private bool IsTopLevel(MenuItem m)
 		{
-			get
-			{
-				return ((Menu) m).GetMainMenu() != null && m.Parent is MainMenu;
-			}
+			return m.GetMainMenu() != null && m.Parent is MainMenu;
 		}
 		
-		private bool get_isInContextMenu(MenuItem m)
+		private bool IsInContextMenu(MenuItem m)
 		{
-			return !(((Menu) m).GetContextMenu() == null);
+			return m.GetContextMenu() != null;
 		}
 		
 		private ImageList imlicons;
@@ -460,7 +456,7 @@ namespace TalvaVel
 				font = e.Font;
 			Graphics g = e.Graphics;
 			
-			if (this[m])
+			if (IsTopLevel(m))
 			{
 				Rectangle rc = e.Bounds;
 				rc.Width -= 6;
@@ -571,7 +567,7 @@ namespace TalvaVel
 			}
 			else
 			{
-				if (get_isInContextMenu(m) && sarrSubClass != null)
+				if (IsInContextMenu(m) && sarrSubClass != null)
 				{
 					sarrSubClass[cintMnuRec].Clear();
 				}
