@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using System.Text;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Diagnostics;
 using System.Resources;
 using System.Drawing.Imaging;
@@ -107,31 +105,17 @@ namespace TalvaVel
 		{
 			ownerForm = owner;
 			Menus = MainAndContextMenus;
-			int i;
-			int loopTo = (Menus.Length - 1);
-			for (i = 0; i <= loopTo; i++)
+			for (int i = 0; i < Menus.Length; i++)
 			{
 				if (Menus[i] is ContextMenu)
 					((ContextMenu) (Menus[i])).Popup += Popup;
 			}
 
-			Hashtable clone;
-			clone = (Hashtable) items.Clone();
-			IEnumerator enum2 = default(IEnumerator);
-			try
+			Hashtable clone = (Hashtable) items.Clone();
+			foreach (MenuItem mnu in clone.Keys)
 			{
-				enum2 = clone.Keys.GetEnumerator();
-				while (enum2.MoveNext())
-				{
-					MenuItem mnu = (MenuItem) enum2.Current;
-					if (ObjectType.ObjTst(LateBinding.LateGet(items[mnu], null, "ImageIndex", new object[0], null, null), -1, false) > 0)
-						SetIcon(mnu, imlicons.Images[IntegerType.FromObject(LateBinding.LateGet(items[mnu], null, "ImageIndex", new object[0], null, null))]);
-				}
-			}
-			finally
-			{
-				if (enum2 is IDisposable)
-					((IDisposable) (enum2)).Dispose();
+				if (((MenuStyle) items[mnu]).ImageIndex > -1)
+					SetIcon(mnu, imlicons.Images[((MenuStyle) items[mnu]).ImageIndex]);
 			}
 			AddEventHandlers();
 			Hook((Form) owner);
@@ -163,7 +147,7 @@ namespace TalvaVel
 			
 			public bool IsDefault()
 			{
-				return Image == null & Font == null & Operators.CompareString(CustomShortcut, "", false) == 0;
+				return Image == null & Font == null & string.IsNullOrEmpty(CustomShortcut);
 			}
 		}
 		
@@ -262,20 +246,18 @@ namespace TalvaVel
 		[Browsable(false)]
 		public IColorScheme ColorScheme {
 			get {
-				IColorScheme cs = default(IColorScheme);
-				MenuStyles loopExpr1 = this.Style;
-				if (loopExpr1 == MenuStyles.Default) {
+				if (this.Style == MenuStyles.Default) {
 					return DefaultColorScheme.getInstance();
-				} else if (loopExpr1 == MenuStyles.Silver) {
+				} else if (this.Style == MenuStyles.Silver) {
 					return SilverColorScheme.getInstance();
-				} else if (loopExpr1 == MenuStyles.OfficeXP) {
+				} else if (this.Style == MenuStyles.OfficeXP) {
 					return OfficeXPColorScheme.getInstance();
-				} else if (loopExpr1 == MenuStyles.System) {
+				} else if (this.Style == MenuStyles.System) {
 					return SystemColorScheme.getInstance();
-				} else if (loopExpr1 == MenuStyles.Custom) {
+				} else if (this.Style == MenuStyles.Custom) {
 					return this.CustomColorScheme ?? DefaultColorScheme.getInstance();
 				}
-				return cs;
+				return null;
 			} 
 		}
 
@@ -323,31 +305,18 @@ namespace TalvaVel
 		
 		private void AddEventHandlers()
 		{
-			Menu menu;
-			Menu[] loopTo = this.Menus;
-			for (int index = 0; index < loopTo.Length; index++)
+			foreach (Menu menu in this.Menus)
 			{
-				menu = loopTo[index];
 				AddEventHandlersToMenu(menu);
 			}
 		}
 		
 		private void AddEventHandlersToMenu(Menu m)
 		{
-			IEnumerator menus = m.MenuItems.GetEnumerator();
-			try
+			foreach (MenuItem mi in m.MenuItems)
 			{
-				while (menus.MoveNext())
-				{
-					MenuItem mi = (MenuItem) menus.Current;
-					AddEventHandlersToMenu(mi);
-					HandleMenuItem(mi);
-				}
-			}
-			finally
-			{
-				if (menus is IDisposable)
-					((IDisposable) (menus)).Dispose();
+				AddEventHandlersToMenu(mi);
+				HandleMenuItem(mi);
 			}
 		}
 		
@@ -388,7 +357,7 @@ namespace TalvaVel
 			MenuItem m = (MenuItem) sender;
 			TalvaVelMenu.MenuStyle info = GetMenuStyle(m);
 			
-			if (Operators.CompareString(m.Text, "-", false) == 0)
+			if (m.Text == "-")
 			{
 				e.ItemHeight = 3;
 			}
@@ -406,22 +375,22 @@ namespace TalvaVel
 					e.ItemWidth = (int) Math.Round(fontsize.Width);
 					e.ItemHeight = (int) Math.Round(fontsize.Height);
 					
-					menuSizes = (int[]) Utils.CopyArray(menuSizes, new int[m.Parent.MenuItems.Count - 1 + 1]);
-					menuSel = (bool[]) Utils.CopyArray(menuSel, new bool[(menuSizes.Length - 1) + 1]);
+					Array.Resize(ref menuSizes, m.Parent.MenuItems.Count);
+					Array.Resize(ref menuSel, menuSizes.Length);
 					
 					menuSizes[m.Index] = e.ItemWidth + 16;
 					menuSel[m.Index] = false;
 				}
 				else
 				{
-					if (m.ShowShortcut & !(m.Shortcut == 0) || Operators.CompareString(info.CustomShortcut, "", false) != 0)
+					if (m.ShowShortcut & !(m.Shortcut == 0) || !string.IsNullOrEmpty(info.CustomShortcut))
 					{
 						Keys k = (Keys) m.Shortcut;
 						string sk = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Keys)).ConvertToString(k);
-						if (Operators.CompareString(info.CustomShortcut, "", false) != 0)
+						if (!string.IsNullOrEmpty(info.CustomShortcut))
 							sk = info.CustomShortcut;
-						SizeF i = e.Graphics.MeasureString(sk, info.Font);
-						shortcutWidth = Convert.ToInt32(i.Width);
+						SizeF shortcutSize = e.Graphics.MeasureString(sk, info.Font);
+						shortcutWidth = Convert.ToInt32(shortcutSize.Width);
 					}
 					
 					h = Convert.ToInt32(fontsize.Height) + 7;
@@ -482,8 +451,7 @@ namespace TalvaVel
 					int tempWidth = 0;
 					int resizeCount = 1;
 					
-					int loopTo = (menuSizes.Length - 1);
-					for (int i = 0; i <= loopTo; i++)
+					for (int i = 0; i < menuSizes.Length; i++)
 					{
 						tempWidth += menuSizes[i];
 						if (tempWidth > ownerForm.ClientSize.Width && tempWidth > menuSizes[i])
@@ -534,8 +502,7 @@ namespace TalvaVel
 						Rectangle shadowBounds = new Rectangle(rc.Right, rc.Y + 6, cintShadow, rc.Height - 6);
 						Pen[] shadowPens = GetShadowPens();
 						int leftEdge = shadowBounds.X;
-						int loopTo1 = ((Array) shadowPens).GetUpperBound(0);
-						for (int i = 0; i <= loopTo1; i++)
+						for (int i = 0; i < shadowPens.Length; i++)
 						{
 							g.DrawLine(shadowPens[i], leftEdge + i, shadowBounds.Y, leftEdge + i, shadowBounds.Bottom);
 							shadowPens[i].Dispose();
@@ -584,7 +551,7 @@ namespace TalvaVel
                 br.Dispose();
 
 				Pen p2;
-                if (Operators.CompareString(m.Text, "-", false) == 0)
+                if (m.Text == "-")
                 {
                     p2 = new Pen(cs.Sep);
                     g.DrawLine(p2, e.Bounds.X + 32, e.Bounds.Y + 1, e.Bounds.Width, e.Bounds.Y + 1);
@@ -620,11 +587,11 @@ namespace TalvaVel
 				
 				g.DrawString(m.Text, font, textBrush, e.Bounds.X + 32, e.Bounds.Y + (e.Bounds.Height - e.Graphics.MeasureString(m.Text, font).Height) / 2, sf);
 				
-				if (m.ShowShortcut & !(m.Shortcut == 0) || items.Contains(m) && Operators.CompareString(((TalvaVelMenu.MenuStyle) items[m]).CustomShortcut, "", false) != 0)
+				if (m.ShowShortcut & !(m.Shortcut == 0) || items.Contains(m) && !string.IsNullOrEmpty(((TalvaVelMenu.MenuStyle) items[m]).CustomShortcut))
 				{
 					sf.Alignment = StringAlignment.Far;
 					string Shortcut = "";
-					if (items.Contains(m) && Operators.CompareString(((TalvaVelMenu.MenuStyle) items[m]).CustomShortcut, "", false) != 0)
+					if (items.Contains(m) && !string.IsNullOrEmpty(((TalvaVelMenu.MenuStyle) items[m]).CustomShortcut))
 					{
 						Shortcut = ((TalvaVelMenu.MenuStyle) items[m]).CustomShortcut;
 					}
@@ -712,8 +679,6 @@ namespace TalvaVel
 					g.DrawImage(icon, e.Bounds.X + 4, e.Bounds.Y + (e.Bounds.Height - 16) / 2, 16, 16);
 				}
 			}
-			
-			g = null;
 		}
 		private void Popup(object sender, EventArgs e)
 		{
@@ -727,8 +692,7 @@ namespace TalvaVel
 			Pen[] p = new Pen[cintShadow];
 			int grad = 35;
 			int start = 3 * grad;
-			int loopTo = p.GetUpperBound(0);
-			for (int i = 0; i <= loopTo; i++)
+			for (int i = 0; i < p.Length; i++)
 			{
 				p[i] = new Pen(Color.FromArgb(start - (i * grad), Color.Black));
 			}
@@ -804,7 +768,7 @@ namespace TalvaVel
 				{
 					System.Text.StringBuilder sb = new System.Text.StringBuilder(10);
 					Win32API.GetClassName(cwp.hwnd, sb, sb.Capacity);
-					if (Operators.CompareString(sb.ToString(), "#32768", false) == 0)
+					if (sb.ToString() == "#32768")
 					{
 						sarrSubClass[cintWndProc][cwp.hwnd] = Win32API.SetWindowLong(cwp.hwnd, -4, sdelWndProc);
 						if (smnuLastSelected != null && sarrSubClass[cintMnuRec][smnuLastSelected] != null)
@@ -841,14 +805,12 @@ namespace TalvaVel
 			{
 				r.Width -= cintShadow;
 				r.Height -= cintShadow;
-				int i;
 				Rectangle shadowBounds = new Rectangle(r.Right, r.Top + 6, cintShadow, r.Height - 3);
 				g.FillRectangle(SystemBrushes.Control, shadowBounds);
 				Rectangle shadowBoundsBottom = new Rectangle(r.X + 6, r.Bottom, r.Width - 3, cintShadow);
 				g.FillRectangle(SystemBrushes.Control, shadowBoundsBottom);
 				Pen[] shadowPens = GetShadowPens();
-				int loopTo = shadowPens.GetUpperBound(0);
-				for (i = 0; i <= loopTo; i++)
+				for (int i = 0; i < shadowPens.Length; i++)
 				{
 					p = shadowPens[i];
 					g.DrawLine(p, shadowBounds.X + i, shadowBounds.Y, shadowBounds.X + i, shadowBounds.Bottom - 3 + i);
@@ -891,7 +853,6 @@ namespace TalvaVel
 			}
 			
 			g.Dispose();
-			g = null;
 			
 			if (releaseDC)
 			{
@@ -925,10 +886,9 @@ namespace TalvaVel
             {
                 sblnDrawShadow = true;
             }
-			OS = null;
 
 			// Start fresh
-            Hashtable[] hash =
+            sarrSubClass = new Hashtable[]
 		    {
 		        new Hashtable(),
 		        new Hashtable(),
@@ -936,7 +896,6 @@ namespace TalvaVel
 		        new Hashtable(),
 		        new Hashtable()
 		    };
-            sarrSubClass = hash;
 			
 			// Set up our delegates - saving them in class-level
 			// variables so they don't get garbage collected (which would
