@@ -35,12 +35,12 @@ namespace TalvaVel
 			get { return _Timer1; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				if ((object)_Timer1 != null) {
+				if (_Timer1 != null) {
 					_Timer1.Tick -= Timer1_Tick;
 				}
 
 				_Timer1 = value;
-				if ((object)_Timer1 != null) {
+				if (_Timer1 != null) {
 					_Timer1.Tick += Timer1_Tick;
 				}
 			}
@@ -60,12 +60,7 @@ namespace TalvaVel
 			get { return _iml; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				if ((object)_iml != null) {
-				}
-
 				_iml = value;
-				if ((object)_iml != null) {
-				}
 			}
 		}
 
@@ -125,7 +120,6 @@ namespace TalvaVel
 			get {
 				// Falls back to null for a style not covered below; Custom uses the default scheme
 				// until CustomColorScheme is set.
-				TalvaVel.IColorScheme retVal = default(TalvaVel.IColorScheme);
 				switch (Style) {
 					case TalvaVel.MenuStyles.Default:
 						return TalvaVel.DefaultColorScheme.getInstance();
@@ -138,7 +132,7 @@ namespace TalvaVel
 					case TalvaVel.MenuStyles.Custom:
 						return CustomColorScheme ?? TalvaVel.DefaultColorScheme.getInstance();
 				}
-				return retVal;
+				return null;
 			}
 		}
 
@@ -194,7 +188,6 @@ namespace TalvaVel
 			// A new Graphics is created for each WM_PAINT and disposed at the end of this method;
 			// the early returns above come before it is created.
 			Graphics gfx = this.CreateGraphics();
-			Point mp = default(Point);
 			Pen pen = default(Pen);
 			Rectangle rc = default(Rectangle);
 			ImageAttributes ia = default(ImageAttributes);
@@ -202,9 +195,7 @@ namespace TalvaVel
 			SolidBrush br2 = default(SolidBrush);
 			StringFormat sf = default(StringFormat);
 
-			myColor = this.ColorScheme;
 			r = this.ClientRectangle;
-			mp = this.PointToClient(System.Windows.Forms.Control.MousePosition);
 			if (this.Enabled) {
 				br = new System.Drawing.SolidBrush(this.BackColor);
 			} else {
@@ -278,15 +269,13 @@ namespace TalvaVel
 				sf = new System.Drawing.StringFormat();
 				sf.Alignment = System.Drawing.StringAlignment.Near;
 				sf.LineAlignment = System.Drawing.StringAlignment.Center;
-				br2 = new System.Drawing.SolidBrush((Color)((Focused) ? SystemColors.HighlightText : ForeColor));
+				br2 = new System.Drawing.SolidBrush(Focused ? SystemColors.HighlightText : ForeColor);
 				gfx.DrawString(this.Text, this.Font, br2, new RectangleF(2, 2, r.Width - this.getArrowSize() - 3, r.Height - 3), sf);
 				br2.Dispose();
 				sf.Dispose();
 			}
 
 			gfx.Dispose();
-
-			gfx = null;
 		}
 
 		protected override void OnMouseEnter(System.EventArgs e)
@@ -340,8 +329,7 @@ namespace TalvaVel
 		protected override void OnLostFocus(System.EventArgs e)
 		{
 			base.OnLostFocus(e);
-			Point p = new Point();
-			p = this.PointToClient(System.Windows.Forms.Control.MousePosition);
+			Point p = this.PointToClient(System.Windows.Forms.Control.MousePosition);
 			// The hover look is dropped on focus loss only when the pointer is outside the client
 			// bounds.
 			if (p.X < 0 | p.Y < 0 | p.X > this.Width | p.Y > this.Height) {
