@@ -80,38 +80,35 @@ namespace TalvaVel
 			}
 		}
 
-[Browsable(false)]
-public IColorScheme ColorScheme
-{
-    get
-    {
-        IColorScheme ColorScheme = default;
-        MenuStyles scmStyle;
-        scmStyle = Style;
-        if (scmStyle == MenuStyles.Default)
-        {
-            return DefaultColorScheme.getInstance();
-        }
-        if (scmStyle == MenuStyles.Silver)
-        {
-            return SilverColorScheme.getInstance();
-        }
-        if (scmStyle == MenuStyles.OfficeXP)
-        {
-            return OfficeXPColorScheme.getInstance();
-        }
-        if (scmStyle == MenuStyles.System)
-        {
-            return SystemColorScheme.getInstance();
-        }
+		[Browsable(false)]
+		public IColorScheme ColorScheme
+		{
+			get
+			{
+				if (Style == MenuStyles.Default)
+				{
+					return DefaultColorScheme.getInstance();
+				}
+				if (Style == MenuStyles.Silver)
+				{
+					return SilverColorScheme.getInstance();
+				}
+				if (Style == MenuStyles.OfficeXP)
+				{
+					return OfficeXPColorScheme.getInstance();
+				}
+				if (Style == MenuStyles.System)
+				{
+					return SystemColorScheme.getInstance();
+				}
 
-        if (scmStyle == MenuStyles.Custom)
-        {
-            return CustomColorScheme ?? DefaultColorScheme.getInstance();
-        }
-        return ColorScheme;
-    }
-}
+				if (Style == MenuStyles.Custom)
+				{
+					return CustomColorScheme ?? DefaultColorScheme.getInstance();
+				}
+				return null;
+			}
+		}
 
 		[Browsable(false)]
 		public IColorScheme CustomColorScheme
@@ -176,13 +173,11 @@ public IColorScheme ColorScheme
 					}
 					bool arr = b.Style == ToolBarButtonStyle.DropDownButton;
 					bool ap = false;
-					Rectangle ar = default;
 					if (arr)
 					{
 						r = b.Rectangle;
 						r = new Rectangle(r.Right - 13, r.Y, 13, r.Height);
-						ar = r;
-						ap = ar.Contains(CPt);
+						ap = r.Contains(CPt);
 					}
 					if (mOn)
 					{
@@ -268,7 +263,6 @@ public IColorScheme ColorScheme
 					}
 				}
 			}
-			g = null;
 			base.OnPaint(e);
 		}
 
