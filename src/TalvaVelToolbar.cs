@@ -171,13 +171,13 @@ namespace TalvaVel
 						}
 						mOn = true;
 					}
-					bool arr = b.Style == ToolBarButtonStyle.DropDownButton;
-					bool ap = false;
-					if (arr)
+					bool hasArrow = b.Style == ToolBarButtonStyle.DropDownButton;
+					bool onArrow = false;
+					if (hasArrow)
 					{
 						r = b.Rectangle;
 						r = new Rectangle(r.Right - 13, r.Y, 13, r.Height);
-						ap = r.Contains(CPt);
+						onArrow = r.Contains(CPt);
 					}
 					if (mOn)
 					{
@@ -192,21 +192,21 @@ namespace TalvaVel
 						g.FillRectangle(bak, b.Rectangle);
 						bak.Dispose();
 					}
-					Rectangle R;
+					Rectangle pressedRect;
 					if (press)
 					{
-						if (ap)
+						if (onArrow)
 						{
 							r = b.Rectangle;
 							r = new Rectangle(r.Right - 13, r.Top, 13, r.Height);
-							R = r;
+							pressedRect = r;
 						}
 						else
 						{
-							R = b.Rectangle;
+							pressedRect = b.Rectangle;
 						}
 						bak = new LinearGradientBrush(b.Rectangle, Cs.ToolbarPressed1, Cs.ToolbarPressed2, LinearGradientMode.Horizontal);
-						g.FillRectangle(bak, R);
+						g.FillRectangle(bak, pressedRect);
 						bak.Dispose();
 					}
 					if (press | mOn)
@@ -222,7 +222,7 @@ namespace TalvaVel
 						}
 						r = b.Rectangle;
 						g.DrawRectangle(bor, new Rectangle(r.X, r.Y, r.Width - 1, r.Height - 1));
-						if (arr)
+						if (hasArrow)
 						{
 							r = b.Rectangle;
 							g.DrawLine(bor, r.Right - 13, r.Top + 1, r.Right - 13, r.Bottom - 2);
@@ -256,7 +256,7 @@ namespace TalvaVel
 					r = b.Rectangle;
 					g.DrawString(b.Text, Font, txB, txX, (float) (r.Top + (long) Math.Round(r.Height - sz.Height) / 2));
 					txB.Dispose();
-					if (arr)
+					if (hasArrow)
 					{
 						r = b.Rectangle;
 						g.DrawImageUnscaled(iml.Images[0], r.Right - 9, r.Top + 10);
